@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+using Serilog;
+
+namespace Plugin.NewPay
+{
+    public static class Main
+    {
+        public static void Run(Stack<IDisposable> subscriptions)
+        {
+            Log.Information("NewPay started for user token {UserToken}", PluginContext.Config.UserToken);
+        }
+
+        public static void Stop()
+        {
+            Log.Information("NewPay stopped.");
+        }
+    }
+}
