@@ -23,7 +23,7 @@ public class EntryPointTests
         var plugin = Start("NewPay.config");
         Log.Error(new InvalidOperationException("boom"), "Payment failed");
         plugin.Dispose();
-        Assert.Equal("INFO NewPay started for user token \"token-42\"\n"
+        Assert.Equal("INFO NewPay started.\n"
             + "WARN Start project:\"iiko-fps\", version:\"0.8.13.3\", env:\"dev\"\n"
             + "ERROR Payment failed System.InvalidOperationException: boom\n"
             + "INFO NewPay stopped.\nINFO Plugin stopped.\n", frontLog.ToString());

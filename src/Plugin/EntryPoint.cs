@@ -71,7 +71,7 @@ namespace Plugin
             try
             {
                 var userToken = ConfigManager.NewPayConfigLoad().UserToken;
-                item.DefaultTags.Add("UserToken", userToken);
+                item.DefaultTags.Add("UserToken", Convert.ToBase64String(System.Security.Cryptography.SHA256.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(userToken ?? ""))));
             }
             catch (Exception e)
             {

@@ -4,7 +4,7 @@ namespace Plugin.NewPay
 {
     public static class PluginContext
     {
-        public static NewPayConfig Config { get; private set; }
+        public static NewPayConfig Config;
 
         public static void Initialize()
         {
